@@ -1,0 +1,19 @@
+using UnityEngine;
+
+public class ParticleSystemAutoDestroy : MonoBehaviour
+{
+    private ParticleSystem ps;
+
+    public void Start()
+    {
+        ps = GetComponent<ParticleSystem>();
+    }
+
+    public void Update()
+    {
+        if (ps && !ps.IsAlive())
+        {
+            Destroy(this.gameObject);
+        }
+    }
+}

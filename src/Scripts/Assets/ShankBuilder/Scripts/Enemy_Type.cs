@@ -1,0 +1,6 @@
+public enum Enemy_Type
+{
+    melee = 0,
+    shooting = 1,
+    flying = 2,
+}
