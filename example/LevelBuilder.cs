@@ -23,6 +23,7 @@ public static class LevelBuilder
 
 		GameObject miniMapObject = Make.Obj("MiniMapCamera", null, 0f, 20f, 0f);
 		miniMapObject.tag = "MiniMap";
+		miniMapObject.transform.rotation = Quaternion.Euler(90f, 0f, 0f);
 		miniMapObject.AddComponent<Camera>();
 		MiniMapCameraController miniMap = miniMapObject.AddComponent<MiniMapCameraController>();
 		CanvasBuilder.Build(miniMap);
@@ -298,7 +299,6 @@ public static class LevelBuilder
 
 	static void PickUps()
 	{
-		Battery("battery1", 64f, 4f, 20);
 		Pickup<ItemController>("item1", 66f, 4f).GetComponent<ItemController>().puzzleNumber = 1;
 		Pickup<PowerUpController>("powerUpTurret", 68f, 4f).GetComponent<PowerUpController>().powerUpName = "turret";
 		Pickup<PowerUpController>("powerUpFlyLight", 70f, 4f).GetComponent<PowerUpController>().powerUpName = "flyLight";
