@@ -40,6 +40,9 @@ public class PuzzleTests
 		Assert.True(Shown("crateArrowX2") && Shown("giftBattery") && Shown("solved(Clone)"));
 		Game.Do("wait 2");
 		Assert.False(Shown("solved(Clone)"));
+		Game.Do("click 50 -1", "wait 1");
+		Assert.Equal(130, Player.energy);
+		Assert.False(Shown("giftBattery"));
 	}
 
 	[Fact]
@@ -61,7 +64,6 @@ public class PuzzleTests
 	{
 		Game.NewGame();
 		Game.Do("click 71 4", "wait 21");
-		Assert.Equal(120, Player.energy);
 		Assert.True(GameManager.ItemExists(1));
 		Assert.Equal(2, GameManager.turretLevel);
 		Assert.Equal(2, GameManager.flyLightLevel);
@@ -75,7 +77,6 @@ public class PuzzleTests
 		Assert.True(UIFactory.IsGameWinMenuShown());
 		Game.Do("click 63 4", "wait 5");
 		Assert.True(Game.Flat(Game.PlayerAt, 63f, 4f) < 0.05f);
-		Assert.Equal(120, Player.energy);
 		Assert.Equal(2, GameManager.turretLevel);
 	}
 
@@ -107,7 +108,7 @@ public class PuzzleTests
 	{
 		Game.NewGame();
 		Game.Do("click 71 4", "wait 21", "key Tab", "wait 0.5");
-		Assert.Equal("120", Text("energy"));
+		Assert.Equal("100", Text("energy"));
 		Assert.Equal("2 lvl", Text("turretLevel"));
 		Assert.Equal("4", Text("turretShots"));
 		Assert.Equal("2 lvl", Text("flyLightLevel"));
