@@ -43,7 +43,7 @@ public static class Host
 				break;
 			case "slide":
 				Rect r = Engine.ScreenRect((RectTransform)Find(w[1]).transform);
-				Click(new Vector3(r.xMin + r.width * Number(w[2]), r.center.y, 0f));
+				Click(new Vector3(r.xMin + r.width * Mathf.Min(Number(w[2]), 0.999f), r.center.y, 0f));
 				break;
 			case "drag":
 				Drag(Center(w[1]), World(Number(w[2]), Number(w[3])), 0);
