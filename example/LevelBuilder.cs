@@ -488,7 +488,7 @@ public static class LevelBuilder
 		teleport.enabled = false;
 		Make.Obj("spawn", prefab.transform, 0f, -0.5f, -1.5f);
 		GameObject clickArea = Interaction("clickArea", prefab.transform, 0f, 0.5f, 0f, 0.6f);
-		clickArea.AddComponent<DisassembleTargetInteract>();
+		clickArea.AddComponent<DisassembleTargetInteract>().interactionDistance = 1.5f;
 		clickArea.SetActive(false);
 		Make.Obj("PS", prefab.transform, 0f, 0f, 0f).AddComponent<ParticleSystem>().enableEmission = false;
 		Hologram(prefab);
