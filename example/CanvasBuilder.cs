@@ -154,7 +154,7 @@ public static class CanvasBuilder
 		inventory.items = new Sprite[GameManager.numberOfPuzzles];
 		for (int i = 0; i < inventory.items.Length; i++)
 		{
-			inventory.items[i] = Make.Sprite("item" + (i + 1));
+			inventory.items[i] = Make.Asset<Sprite>("item" + (i + 1));
 		}
 		inventory.itemPrefab = Engine.Prefab("inventoryItem", true);
 		inventory.itemPrefab.AddComponent<Image>();

@@ -152,17 +152,17 @@ public static class LevelBuilder
 		button.buttonCost = cost;
 		button.interactionDistance = 1.5f;
 		button.activateObject = device;
-		button.pushButtonClip = Make.Audio("push");
+		button.pushButtonClip = Make.Asset<AudioClip>("push");
 	}
 
 	static GameObject Gate(string name, float x)
 	{
 		GameObject go = Make.Obj(name, null, x, 0f, 5.5f);
-		Make.Obj("sprite", go.transform, 0f, 0.1f, 0f).AddComponent<SpriteRenderer>().sprite = Make.Sprite("gateClosed");
+		Make.Obj("sprite", go.transform, 0f, 0.1f, 0f).AddComponent<SpriteRenderer>().sprite = Make.Asset<Sprite>("gateClosed");
 		Make.Animate(go, null, Make.Clip("GatesOpen", 1f, null), Make.Clip("GatesClose", 1f, null));
 		GatesActivateObject gate = go.AddComponent<GatesActivateObject>();
-		gate.gateOpened = Make.Sprite("gateOpened");
-		gate.gateClosed = Make.Sprite("gateClosed");
+		gate.gateOpened = Make.Asset<Sprite>("gateOpened");
+		gate.gateClosed = Make.Asset<Sprite>("gateClosed");
 		return go;
 	}
 
@@ -179,12 +179,12 @@ public static class LevelBuilder
 		GameObject pad = Interaction("pad", platform.transform, 0f, 0.05f, 0f, 1f);
 		pad.GetComponent<BoxCollider>().size = new Vector3(1f, 0.1f, 1f);
 		Make.Obj("playerPosition", pad.transform, 0f, 0.2f, 0f);
-		Make.Obj("sprite", go.transform, 0f, 0.1f, 0f).AddComponent<SpriteRenderer>().sprite = Make.Sprite("platformClosed");
+		Make.Obj("sprite", go.transform, 0f, 0.1f, 0f).AddComponent<SpriteRenderer>().sprite = Make.Asset<Sprite>("platformClosed");
 		ElevatorController elevator = platform.AddComponent<ElevatorController>();
 		elevator.bottomPosition = Vector3.zero;
 		elevator.topPosition = new Vector3(0f, 1.5f, 0f);
-		elevator.platformOpened = Make.Sprite("platformOpened");
-		elevator.platformClosed = Make.Sprite("platformClosed");
+		elevator.platformOpened = Make.Asset<Sprite>("platformOpened");
+		elevator.platformClosed = Make.Asset<Sprite>("platformClosed");
 		pad.AddComponent<ElevatorInteract>();
 		Button("button3", 22f, -4f, 10, elevator);
 	}
@@ -206,10 +206,10 @@ public static class LevelBuilder
 		go.AddComponent<AudioSource>();
 		Make.Obj("PS", go.transform, 0f, 0f, 0f).AddComponent<ParticleSystem>().playOnAwake = false;
 		Make.Obj("spawn", go.transform, 0f, 0f, -1.5f);
-		Make.Obj("sprite", go.transform, 0f, 0.1f, 0f).AddComponent<SpriteRenderer>().sprite = Make.Sprite("teleportClosed");
+		Make.Obj("sprite", go.transform, 0f, 0.1f, 0f).AddComponent<SpriteRenderer>().sprite = Make.Asset<Sprite>("teleportClosed");
 		TeleportStableController teleport = go.AddComponent<TeleportStableController>();
-		teleport.teleportOpened = Make.Sprite("teleportOpened");
-		teleport.teleportClosed = Make.Sprite("teleportClosed");
+		teleport.teleportOpened = Make.Asset<Sprite>("teleportOpened");
+		teleport.teleportClosed = Make.Asset<Sprite>("teleportClosed");
 		return teleport;
 	}
 
@@ -224,7 +224,7 @@ public static class LevelBuilder
 		ps.loop = false;
 		ps.duration = 2f;
 		puzzle.solvedPrefab.AddComponent<ParticleSystemAutoDestroy>();
-		puzzle.puzzleSolvedClip = Make.Audio("solved");
+		puzzle.puzzleSolvedClip = Make.Asset<AudioClip>("solved");
 		gift.SetActive(false);
 		return puzzle;
 	}
@@ -264,7 +264,7 @@ public static class LevelBuilder
 	static void Lamp(PuzzleController puzzle, string name, float x, int flag, Color rightColor)
 	{
 		GameObject go = Interaction(name, puzzle.transform, x, 0.25f, -4f, 0.5f);
-		go.AddComponent<MeshRenderer>().materials = new Material[] { Make.Material("lampBase"), Make.Material("lampRim"), Make.Material("lampBlob") };
+		go.AddComponent<MeshRenderer>().materials = new Material[] { Make.Asset<Material>("lampBase"), Make.Asset<Material>("lampRim"), Make.Asset<Material>("lampBlob") };
 		Make.Obj("spot", go.transform, 0f, 1f, 0f).AddComponent<Light>().enabled = false;
 		FloorColorLampController lamp = go.AddComponent<FloorColorLampController>();
 		lamp.flag = flag;
@@ -293,7 +293,7 @@ public static class LevelBuilder
 		GameObject prefab = Engine.Prefab("battery");
 		prefab.layer = ignoreRaycast;
 		Make.Sphere(prefab, 0.4f, true);
-		prefab.AddComponent<BatteryController>().clip = Make.Audio("battery");
+		prefab.AddComponent<BatteryController>().clip = Make.Asset<AudioClip>("battery");
 		return prefab;
 	}
 
@@ -313,7 +313,7 @@ public static class LevelBuilder
 		story.clips = new AudioClip[texts.Length];
 		for (int i = 0; i < texts.Length; i++)
 		{
-			story.clips[i] = Make.Audio(name + i);
+			story.clips[i] = Make.Asset<AudioClip>(name + i);
 		}
 		story.lastStory = last;
 	}
@@ -330,10 +330,10 @@ public static class LevelBuilder
 		capsule.direction = 2;
 		capsule.isTrigger = true;
 		capsule.enabled = false;
-		Make.Obj("sprite", go.transform, 0f, 0.1f, 0f).AddComponent<SpriteRenderer>().sprite = Make.Sprite("laserClosed");
+		Make.Obj("sprite", go.transform, 0f, 0.1f, 0f).AddComponent<SpriteRenderer>().sprite = Make.Asset<Sprite>("laserClosed");
 		LaserController laser = beam.AddComponent<LaserController>();
-		laser.laserOpened = Make.Sprite("laserOpened");
-		laser.laserClosed = Make.Sprite("laserClosed");
+		laser.laserOpened = Make.Asset<Sprite>("laserOpened");
+		laser.laserClosed = Make.Asset<Sprite>("laserClosed");
 		GameObject zone = Make.Obj("laserZone", go.transform, 0f, 0.5f, 0f);
 		zone.layer = ignoreRaycast;
 		Make.Box(zone, 3f, 1f, 12f, true);
@@ -405,7 +405,7 @@ public static class LevelBuilder
 		body.useGravity = bomb;
 		Projectile projectile = prefab.AddComponent<Projectile>();
 		projectile.bomb = bomb;
-		projectile.shootClip = Make.Audio("shoot");
+		projectile.shootClip = Make.Asset<AudioClip>("shoot");
 		if (bomb)
 		{
 			Make.Obj("Sphere", prefab.transform, 0f, 0f, 0f).AddComponent<MeshRenderer>();
@@ -433,10 +433,10 @@ public static class LevelBuilder
 	static void Hologram(GameObject prefab)
 	{
 		GameObject model = Make.Obj("model", prefab.transform, 0f, 0f, 0f);
-		model.AddComponent<MeshRenderer>().material = Make.Material("normal");
+		model.AddComponent<MeshRenderer>().material = Make.Asset<Material>("normal");
 		BuildObjectHologramMaterial hologram = model.AddComponent<BuildObjectHologramMaterial>();
-		hologram.normalMaterial = Make.Material("normal");
-		hologram.hologramMaterial = Make.Material("hologram");
+		hologram.normalMaterial = Make.Asset<Material>("normal");
+		hologram.hologramMaterial = Make.Asset<Material>("hologram");
 	}
 
 	static GameObject FlyLightPrefab()

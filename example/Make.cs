@@ -110,25 +110,11 @@ public static class Make
 		return c;
 	}
 
-	// Blank placeholders for the art and sound.
-	public static Sprite Sprite(string name)
+	// Blank placeholders for the art, sound and materials.
+	public static T Asset<T>(string name) where T : Object, new()
 	{
-		Sprite s = new Sprite();
-		s.name = name;
-		return s;
-	}
-
-	public static Material Material(string name)
-	{
-		Material m = new Material();
-		m.name = name;
-		return m;
-	}
-
-	public static AudioClip Audio(string name)
-	{
-		AudioClip a = new AudioClip();
-		a.name = name;
-		return a;
+		T asset = new T();
+		asset.name = name;
+		return asset;
 	}
 }
