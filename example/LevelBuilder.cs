@@ -351,6 +351,7 @@ public static class LevelBuilder
 		Enemy("enemyShooter", 104f, -3f, 5f, 3f, 4f, false, rocket, null).GetComponent<EnemyAttack>().projectileSpeed = 6f;
 		EnemyMoving bomber = Enemy("enemyBomber", 110f, 3f, 5f, 0.5f, 3f, true, ProjectilePrefab("bomb", true), null);
 		bomber.flyingHeight = 1f;
+		bomber.GetComponent<EnemyAttack>().projectileSpeed = 4f;
 		bomber.roamRadius = 2f;
 	}
 
@@ -370,8 +371,9 @@ public static class LevelBuilder
 		if (flying)
 		{
 			Make.Animate(body, null, Make.Clip("EnemyFlyingDeath", 0.8f, null));
+			capsule.center = new Vector3(0f, 0.5f, 0f);
 		}
-		Transform start = Make.Obj("projectiles start", go.transform, 0f, flying ? -0.2f : 0.3f, flying ? 0f : 0.5f).transform;
+		Transform start = Make.Obj("projectiles start", go.transform, 0f, flying ? -0.25f : 0.3f, flying ? 0f : 0.5f).transform;
 		EnemyControll control = go.AddComponent<EnemyControll>();
 		control.viewDistance = view;
 		control.minAttackDistance = minAttack;
