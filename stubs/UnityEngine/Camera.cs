@@ -53,12 +53,6 @@ namespace UnityEngine
 			return new Vector3(Screen.width / 2f + (position.x - cam.x) * pixelsPerUnit, Screen.height / 2f + (position.z - cam.z) * pixelsPerUnit, cam.y - position.y);
 		}
 
-		public Vector3 ScreenToWorldPoint(Vector3 position)
-		{
-			Vector3 cam = transform.position;
-			return new Vector3(cam.x + (position.x - Screen.width / 2f) / pixelsPerUnit, cam.y - position.z, cam.z + (position.y - Screen.height / 2f) / pixelsPerUnit);
-		}
-
 		public Ray ScreenPointToRay(Vector3 position)
 		{
 			Vector3 cam = transform.position;

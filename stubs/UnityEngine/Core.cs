@@ -311,11 +311,6 @@ namespace UnityEngine
 			}
 		}
 
-		public bool isActiveAndEnabled
-		{
-			get { return live; }
-		}
-
 		// Called by the engine when the component becomes enabled on an active object, before the scripts hear it.
 		internal virtual void OnEngineEnable()
 		{

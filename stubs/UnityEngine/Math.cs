@@ -375,8 +375,6 @@ namespace UnityEngine
 		public static Color green => new Color(0f, 1f, 0f, 1f);
 		public static Color blue => new Color(0f, 0f, 1f, 1f);
 		public static Color yellow => new Color(1f, 0.92f, 0.016f, 1f);
-		public static Color gray => new Color(0.5f, 0.5f, 0.5f, 1f);
-		public static Color clear => new Color(0f, 0f, 0f, 0f);
 
 		public static Color Lerp(Color a, Color b, float t)
 		{
@@ -442,13 +440,10 @@ namespace UnityEngine
 		public const float PI = MathF.PI;
 		public const float Deg2Rad = MathF.PI / 180f;
 		public const float Rad2Deg = 180f / MathF.PI;
-		public const float Infinity = float.PositiveInfinity;
 
 		public static float Abs(float f) => MathF.Abs(f);
 		public static int Abs(int value) => Math.Abs(value);
 		public static float Floor(float f) => MathF.Floor(f);
-		public static int FloorToInt(float f) => (int)MathF.Floor(f);
-		public static int RoundToInt(float f) => (int)MathF.Round(f);
 		public static float Sqrt(float f) => MathF.Sqrt(f);
 		public static float Min(float a, float b) => a < b ? a : b;
 		public static float Max(float a, float b) => a > b ? a : b;
@@ -472,11 +467,6 @@ namespace UnityEngine
 		public static float Acos(float f) => MathF.Acos(f);
 		public static float Atan2(float y, float x) => MathF.Atan2(y, x);
 
-		public static bool Approximately(float a, float b)
-		{
-			return MathF.Abs(b - a) < MathF.Max(1e-6f * MathF.Max(MathF.Abs(a), MathF.Abs(b)), float.Epsilon * 8f);
-		}
-
 		public static float Sign(float f) => f >= 0f ? 1f : -1f;
 
 		public static float Repeat(float t, float length)
@@ -495,11 +485,6 @@ namespace UnityEngine
 	{
 		private static System.Random rng = new System.Random();
 
-		public static void InitState(int seed)
-		{
-			rng = new System.Random(seed);
-		}
-
 		public static float Range(float min, float max) => min + (float)rng.NextDouble() * (max - min);
 
 		public static int Range(int min, int max) => max > min ? rng.Next(min, max) : min;
@@ -514,21 +499,6 @@ namespace UnityEngine
 				{
 					Vector3 p = new Vector3(Range(-1f, 1f), Range(-1f, 1f), Range(-1f, 1f));
 					if (p.sqrMagnitude <= 1f)
-					{
-						return p;
-					}
-				}
-			}
-		}
-
-		public static Vector2 insideUnitCircle
-		{
-			get
-			{
-				while (true)
-				{
-					Vector2 p = new Vector2(Range(-1f, 1f), Range(-1f, 1f));
-					if (p.x * p.x + p.y * p.y <= 1f)
 					{
 						return p;
 					}

@@ -217,23 +217,6 @@ namespace UnityEngine
 			return (p - ClosestOnSegment(p)).magnitude - radius;
 		}
 
-		// The point of the solid nearest to p (p itself when inside).
-		public Vector3 ClosestPoint(Vector3 p)
-		{
-			if (kind == Box)
-			{
-				Vector3 d = p - center;
-				float lx = Mathf.Clamp(Vector3.Dot(d, ax), -half.x, half.x);
-				float ly = Mathf.Clamp(Vector3.Dot(d, ay), -half.y, half.y);
-				float lz = Mathf.Clamp(Vector3.Dot(d, az), -half.z, half.z);
-				return center + ax * lx + ay * ly + az * lz;
-			}
-			Vector3 c = ClosestOnSegment(p);
-			Vector3 off = p - c;
-			float m = off.magnitude;
-			return m <= radius ? p : c + off * (radius / m);
-		}
-
 		public static bool Overlap(ref ColliderShape s, ref ColliderShape o)
 		{
 			if (!s.BoundsOverlap(ref o))
@@ -506,10 +489,6 @@ namespace UnityEngine
 			set { rayDirection = value.normalized; }
 		}
 
-		public Vector3 GetPoint(float distance)
-		{
-			return rayOrigin + rayDirection * distance;
-		}
 	}
 
 	public struct RaycastHit
