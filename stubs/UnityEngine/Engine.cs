@@ -69,6 +69,7 @@ namespace UnityEngine
 			Time.timeScale = 1f;
 			Input.Clear();
 			PlayerPrefs.Reload();
+			Random.rng = new System.Random(0);
 			levelToLoad = null;
 			running = true;
 		}

@@ -483,7 +483,7 @@ namespace UnityEngine
 
 	public static class Random
 	{
-		private static System.Random rng = new System.Random();
+		internal static System.Random rng = new System.Random(0);
 
 		public static float Range(float min, float max) => min + (float)rng.NextDouble() * (max - min);
 
