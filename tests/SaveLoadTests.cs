@@ -13,6 +13,11 @@ public class SaveLoadTests
 		Assert.True(UIFactory.IsEscMenuShown());
 		Game.Do("press Continue", "wait 1");
 		Assert.False(UIFactory.IsEscMenuShown());
+		Game.Do("key Tab", "wait 0.5", "key Escape", "wait 1");
+		Assert.False(UIFactory.IsMenuShown() || UIFactory.IsEscMenuShown());
+		Game.Do("key Tab", "wait 0.5", "press menu", "wait 1");
+		Assert.True(UIFactory.IsEscMenuShown());
+		Game.Do("press Continue", "wait 1");
 		Game.Do("click 3 2", "wait 1.5", "key Escape", "wait 0.5", "press NewGame", "wait 0.5");
 		Assert.True(Game.Flat(Game.PlayerAt, 0f, 0f) < 0.05f);
 		Game.Do("key Escape", "wait 0.5", "press Exit");
