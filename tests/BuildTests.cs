@@ -150,3 +150,16 @@ public class BuildTests
 		Assert.Equal(100, Player.energy);
 	}
 }
+
+public class FlyLightRulesTests
+{
+	[Fact]
+	public void NewGameDuringAFlightLeavesThePlayerFreeToWalk()
+	{
+		Game.NewGame();
+		Game.Do("key Tab", "wait 0.5", "press flyLight", "wait 1", "press Accept", "wait 2");
+		Assert.True(FlyLightMove.usingFlyLight);
+		Game.Do("key Escape", "wait 0.5", "press NewGame", "wait 0.5", "click 3 1", "wait 1.5");
+		Assert.True(Game.Flat(Game.PlayerAt, 3f, 1f) < 0.05f);
+	}
+}

@@ -69,6 +69,10 @@ public class FlyLightMove : MonoBehaviour {
 		}
 	}
 
+	void OnDisable() {
+		usingFlyLight = false;
+	}
+
 	void DestroyFlyLight() {
 		UIFactory.HideAll();
 		usingFlyLight = false;
