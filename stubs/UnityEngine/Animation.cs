@@ -51,11 +51,6 @@ namespace UnityEngine
 		[NonSerialized]
 		private int plays;
 
-		public bool isPlaying
-		{
-			get { return playing != null; }
-		}
-
 		// The host's way of giving the component a clip under a name, as the editor does.
 		public void AddClip(AnimationClip clip, string newName)
 		{

@@ -106,12 +106,6 @@ namespace UnityEngine
 			get { return moved; }
 		}
 
-		public Vector3 destination
-		{
-			get { return target; }
-			set { SetDestination(value); }
-		}
-
 		public bool SetDestination(Vector3 position)
 		{
 			Vector3 point;

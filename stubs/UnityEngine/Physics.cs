@@ -433,7 +433,6 @@ namespace UnityEngine
 	{
 		public Vector3 velocity;
 		public bool useGravity = true;
-		public bool isKinematic;
 	}
 
 	public class Collision
@@ -681,7 +680,7 @@ namespace UnityEngine
 			for (int i = 0; i < all.Count; i++)
 			{
 				Rigidbody rb = all[i] as Rigidbody;
-				if ((object)rb != null && !rb.isKinematic && rb.gameObject.activeInHierarchy)
+				if ((object)rb != null && rb.gameObject.activeInHierarchy)
 				{
 					rigidbodies.Add(rb);
 				}
@@ -744,7 +743,7 @@ namespace UnityEngine
 		// One rigidbody's step; true when it came into a new contact (messages were sent).
 		private static bool Advance(Rigidbody rb)
 		{
-			if (rb.destroyed || rb.isKinematic || !rb.gameObject.activeInHierarchy)
+			if (rb.destroyed || !rb.gameObject.activeInHierarchy)
 			{
 				return false;
 			}
