@@ -81,6 +81,14 @@ public class PuzzleTests
 	}
 
 	[Fact]
+	public void AStoryLeftWaitingDoesNotShowInTheNextGame()
+	{
+		Game.NewGame();
+		Game.Do("click 77 4", "wait 28", "press NewGame", "wait 0.5", "click 73 4", "wait 22");
+		Assert.Equal("The light keeps you alive.", Text("StoryText"));
+	}
+
+	[Fact]
 	public void InventoryListsItemsAndScrollsBetweenItsEnds()
 	{
 		Game.NewGame();

@@ -67,4 +67,13 @@ public class SaveLoadRulesTests
 		Assert.Null(GameObject.Find("turret(Clone)"));
 		Assert.Equal(100, Player.energy);
 	}
+
+	[Fact]
+	public void APowerUpTakenBeforeASaveIsNotTakenAgainOnLoad()
+	{
+		Game.NewGame();
+		Game.Do("click 68 4", "wait 21", "key Escape", "wait 0.5", "press Save", "wait 1", "press Slot1", "wait 1");
+		Game.Do("key Escape", "wait 0.5", "press Load", "wait 1", "press Slot1", "wait 1.5");
+		Assert.Equal(2, GameManager.turretLevel);
+	}
 }

@@ -31,6 +31,7 @@ public class PowerUpController : MonoBehaviour {
 	void Load() {
 		string saveToLoad = PlayerPrefs.GetString("saveToLoad", "default");
 		if (PlayerPrefs.GetInt(saveToLoad + name + "alive", 1) == 0) {
+			gameObject.SetActive(false);
 			Destroy(gameObject);
 		}
 	}

@@ -15,6 +15,8 @@ public class UIStoryText : MonoBehaviour
     void Start()
     {
         instance = GetComponent<UIStoryText>();
+        textsQueue.Clear();
+        audioClipQueue.Clear();
         textComp = GetComponent<Text>();
         audioSource = GetComponent<AudioSource>();
     }
