@@ -15,8 +15,9 @@ public class CameraTests
 		Game.Do("key LeftArrow");
 		Assert.True(Mathf.Abs(Mathf.DeltaAngle(turn, cam.eulerAngles.y)) > 1f);
 		turn = cam.eulerAngles.y;
-		Game.Do("rdrag 100");
+		Game.Do("rdrag 100", "click 10 2", "wait 1");
 		Assert.True(Mathf.Abs(Mathf.DeltaAngle(turn, cam.eulerAngles.y)) > 10f);
+		Assert.True(Game.Flat(Game.PlayerAt, 10f, 2f) < 0.1f);
 	}
 
 	[Fact]

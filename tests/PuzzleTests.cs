@@ -92,6 +92,7 @@ public class PuzzleTests
 		Game.Do("click 58 -1", "wait 2", "click 66 4", "wait 3", "key Tab", "wait 0.5", "press inventory", "wait 1.5");
 		InventoryController inventory = Game.Find("window").GetComponent<InventoryController>();
 		Assert.Equal(2, Game.Find("Items").transform.childCount);
+		Assert.Equal(200f, Game.Find("Items").transform.GetChild(0).position.y - Game.Find("Items").transform.GetChild(1).position.y);
 		Assert.False(Interactable("ButtonUp"));
 		Game.Do("press ButtonUp", "wait 1");
 		Assert.Equal(0f, inventory.itemsOffset);

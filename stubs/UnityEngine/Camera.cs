@@ -17,7 +17,7 @@ namespace UnityEngine
 		}
 	}
 
-	// Looks straight down: screen x follows world x, screen y follows world z, around the camera's x and z.
+	// Looks straight down: screen x follows world x, screen y follows world z, around the camera's x and z, turned with the camera about y.
 	public class Camera : Behaviour
 	{
 		public const float pixelsPerUnit = 40f;
@@ -47,21 +47,37 @@ namespace UnityEngine
 			get { return new Rect(rect.x * Screen.width, rect.y * Screen.height, rect.width * Screen.width, rect.height * Screen.height); }
 		}
 
+		// The camera's turn about y, in degrees: where the top of the screen points on the ground.
+		private float turn
+		{
+			get
+			{
+				Vector3 top = transform.rotation * (Vector3.up + Vector3.forward);
+				return Mathf.Atan2(top.x, top.z) * Mathf.Rad2Deg;
+			}
+		}
+
 		public Vector3 WorldToScreenPoint(Vector3 position)
 		{
 			Vector3 cam = transform.position;
-			return new Vector3(Screen.width / 2f + (position.x - cam.x) * pixelsPerUnit, Screen.height / 2f + (position.z - cam.z) * pixelsPerUnit, cam.y - position.y);
+			Vector3 d = Quaternion.Euler(0f, -turn, 0f) * (position - cam);
+			return new Vector3(Screen.width / 2f + d.x * pixelsPerUnit, Screen.height / 2f + d.z * pixelsPerUnit, cam.y - position.y);
 		}
 
 		public Ray ScreenPointToRay(Vector3 position)
 		{
-			Vector3 cam = transform.position;
-			Vector3 origin = new Vector3(cam.x + (position.x - Screen.width / 2f) / pixelsPerUnit, rayHeight, cam.z + (position.y - Screen.height / 2f) / pixelsPerUnit);
+			Vector3 d = Quaternion.Euler(0f, turn, 0f) * new Vector3((position.x - Screen.width / 2f) / pixelsPerUnit, 0f, (position.y - Screen.height / 2f) / pixelsPerUnit);
+			Vector3 origin = transform.position + d;
+			origin.y = rayHeight;
 			return new Ray(origin, Vector3.down);
 		}
 
 		internal override string Describe()
 		{
+			if (this == main)
+			{
+				return string.Format(CultureInfo.InvariantCulture, "turn {0:0}", Mathf.Repeat(Mathf.Floor(turn + 0.5f), 360f));
+			}
 			if (rect.x == 0f && rect.y == 0f && rect.width == 1f && rect.height == 1f)
 			{
 				return null;

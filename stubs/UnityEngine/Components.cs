@@ -162,9 +162,22 @@ namespace UnityEngine
 			set { slots = value == null ? new Material[0] : (Material[])value.Clone(); }
 		}
 
+		// A material's colour shows where it is not the blank white.
 		internal override string Describe()
 		{
-			return enabled ? null : "hidden";
+			if (!enabled)
+			{
+				return "hidden";
+			}
+			string text = null;
+			foreach (Material m in slots)
+			{
+				if (m != null && m.color != Color.white)
+				{
+					text = (text == null ? "" : text + " ") + "material " + m.color;
+				}
+			}
+			return text;
 		}
 	}
 

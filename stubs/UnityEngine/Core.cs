@@ -578,8 +578,36 @@ namespace UnityEngine
 	public class RectTransform : Transform
 	{
 		public Vector2 sizeDelta = new Vector2(100f, 100f);
-		public Vector2 offsetMin;
-		public Vector2 offsetMax;
+		private Vector2 min;
+		private Vector2 max;
+
+		// The lower-left and upper-right corners, relative to where the element was laid out: moving one corner moves and sizes it.
+		public Vector2 offsetMin
+		{
+			get { return min; }
+			set
+			{
+				MoveCorner(value - min, -1f);
+				min = value;
+			}
+		}
+
+		public Vector2 offsetMax
+		{
+			get { return max; }
+			set
+			{
+				MoveCorner(value - max, 1f);
+				max = value;
+			}
+		}
+
+		// Centred on its position: a corner moved by d moves the centre by d / 2 and the size by d (grow) or -d.
+		private void MoveCorner(Vector2 d, float grow)
+		{
+			localPosition += (Vector3)(d / 2f);
+			sizeDelta += d * grow;
+		}
 
 		// The element's rect on the screen: centred on its position, its size scaled like it.
 		internal Rect screenRect

@@ -229,7 +229,7 @@ namespace UnityEngine
 			Vector3 r = Vector3.Cross(upwards, f).normalized;
 			if (r.sqrMagnitude == 0f)
 			{
-				Vector3 alt = MathF.Abs(f.y) < 0.9f ? Vector3.up : Vector3.back;
+				Vector3 alt = MathF.Abs(f.y) < 0.9f ? Vector3.up : f.y < 0f ? Vector3.forward : Vector3.back;
 				r = Vector3.Cross(alt, f).normalized;
 			}
 			Vector3 u = Vector3.Cross(f, r);

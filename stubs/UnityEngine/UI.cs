@@ -15,7 +15,7 @@ namespace UnityEngine.UI
 
 		internal override string Describe()
 		{
-			if (!enabled)
+			if (!enabled || color.a <= 0f)
 			{
 				return null;
 			}
