@@ -2,13 +2,21 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
-// The canvas both scenes share: UIFactory with its 13 prefabs, the HUD, and an EventSystem. UI positions are screen pixels (800 x 600).
+// The canvas: UIFactory with its 13 prefabs, the HUD, and an EventSystem; mainScreen (no minimap) gets only the start menu, the load slots
+// and the EventSystem. UI positions are screen pixels (800 x 600).
 public static class CanvasBuilder
 {
 	public static UIFactory Build(MiniMapCameraController miniMap)
 	{
 		GameObject canvas = Make.UI("Canvas", null, 0f, 0f, 800f, 600f);
 		UIFactory factory = canvas.AddComponent<UIFactory>();
+		factory.loadSlotsPrefab = Slots("loadSlots", "ChooseLoadAction");
+		factory.startScreenMenuPrefab = Menu("startScreenMenu", false, "ShankBuilder", "NewGame", "Load", "Exit");
+		new GameObject("EventSystem").AddComponent<EventSystem>();
+		if (miniMap == null)
+		{
+			return factory;
+		}
 		factory.menuPrefab = ActionMenu();
 		factory.sliderPrefab = SliderPrefab();
 		factory.rotationPrefab = RotationPrefab();
@@ -16,11 +24,9 @@ public static class CanvasBuilder
 		factory.disassembleButtonPrefab = DisassemblePrefab();
 		factory.inventoryPrefab = InventoryPrefab();
 		factory.colorButtonsPrefab = ColorButtonsPrefab();
-		factory.escMenuPrefab = Menu("escMenu", true, "Continue", "NewGame", "Save", "Load", "Exit");
+		factory.escMenuPrefab = Menu("escMenu", true, null, "Continue", "NewGame", "Save", "Load", "Exit");
 		factory.saveSlotsPrefab = Slots("saveSlots", "ChooseSaveAction");
-		factory.loadSlotsPrefab = Slots("loadSlots", "ChooseLoadAction");
-		factory.gameOverMenuPrefab = Menu("gameOverMenu", false, "Game over", "NewGame", "Load", "Exit");
-		factory.startScreenMenuPrefab = Menu("startScreenMenu", false, "ShankBuilder", "NewGame", "Load", "Exit");
+		factory.gameOverMenuPrefab = Menu("gameOverMenu", true, "Game over", "NewGame", "Load", "Exit");
 		factory.gameWinMenuPrefab = Menu("gameWinMenu", false, "You win", "NewGame", "Load", "Exit");
 
 		Slider energy = Make.UI("EnergySlider", canvas.transform, 110f, 20f, 200f, 16f).AddComponent<Slider>();
@@ -37,8 +43,6 @@ public static class CanvasBuilder
 		Make.UI("Image", mask.transform, 0f, 0f, 300f, 10f).AddComponent<Image>();
 		mask.AddComponent<PlayerShadowStatusMask>();
 		Make.Button("MiniMapButton", canvas.transform, 770f, 425f, 40f, 30f, miniMap, "Open");
-
-		new GameObject("EventSystem").AddComponent<EventSystem>();
 		return factory;
 	}
 
@@ -77,17 +81,16 @@ public static class CanvasBuilder
 		Make.Text(name, parent, x, y, 40f, 10f, "").gameObject.AddComponent<UITextValue>().valueOf = valueOf;
 	}
 
-	static GameObject Menu(string name, bool background, params string[] items)
+	static GameObject Menu(string name, bool background, string title, params string[] items)
 	{
 		GameObject root = MenuRoot(name, background);
-		int first = background ? 0 : 1;
-		if (!background)
+		if (title != null)
 		{
-			Make.Text("Title", root.transform, 400f, 480f, 300f, 30f, items[0]);
+			Make.Text("Title", root.transform, 400f, 480f, 300f, 30f, title);
 		}
-		for (int i = first; i < items.Length; i++)
+		for (int i = 0; i < items.Length; i++)
 		{
-			Make.Button<ActionController>(items[i], root.transform, 400f, 420f - 55f * (i - first), "ChooseEscMenuAction", items[i]);
+			Make.Button<ActionController>(items[i], root.transform, 400f, 420f - 55f * i, "ChooseEscMenuAction", items[i]);
 		}
 		return root;
 	}

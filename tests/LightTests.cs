@@ -18,6 +18,10 @@ public class LightTests
 		Assert.False(Player.alive);
 		Assert.True(Player.Get().GetComponent<Animator>().GetBool("death"));
 		Assert.True(UIFactory.IsGameOverMenuShown());
+		Vector3 dead = Game.PlayerAt;
+		Game.Do("click 0 12", "wait 1");
+		Assert.True(UIFactory.IsGameOverMenuShown());
+		Assert.Equal(dead, Game.PlayerAt);
 	}
 
 	[Fact]

@@ -10,6 +10,10 @@ public class StartTests
 		Game.Start();
 		Game.Do("wait 0.5");
 		Assert.True(UIFactory.IsStartScreenMenuShown());
+		Game.Do("key Tab", "wait 0.5");
+		Assert.False(UIFactory.IsMenuShown());
+		Game.Do("key Escape", "wait 0.5");
+		Assert.False(UIFactory.IsEscMenuShown());
 		Game.Do("press Load", "wait 1");
 		Assert.True(UIFactory.IsLoadSlotsShown());
 		Assert.False(UIFactory.IsStartScreenMenuShown());
