@@ -488,7 +488,7 @@ public static class LevelBuilder
 		TeleportLocalController teleport = prefab.AddComponent<TeleportLocalController>();
 		teleport.batteryPrefab = battery;
 		teleport.enabled = false;
-		Make.Obj("spawn", prefab.transform, 0f, -0.5f, -1.5f);
+		Make.Obj("spawn", prefab.transform, 0f, -0.5f, 0f);
 		GameObject clickArea = Interaction("clickArea", prefab.transform, 0f, 0.5f, 0f, 0.6f);
 		clickArea.AddComponent<DisassembleTargetInteract>().interactionDistance = 1.5f;
 		clickArea.SetActive(false);

@@ -115,8 +115,11 @@ public class BuildTests
 		Game.Do("click 0.5 1", "wait 4");
 		Vector3 spawn = blue.transform.Find("spawn").position;
 		Assert.True(Game.Flat(Game.PlayerAt, spawn.x, spawn.z) < 0.05f);
-		Game.Do("click 8.5 -1", "wait 2");
-		Assert.True(Game.Flat(Game.PlayerAt, 8.5f, -1f) < 0.05f);
+		Game.Do("click 11 -2", "wait 2");
+		Assert.True(Game.Flat(Game.PlayerAt, 11f, -2f) < 0.05f);
+		Game.Do("click 7 -2.5", "wait 2");
+		spawn = red.transform.Find("spawn").position;
+		Assert.True(Game.Flat(Game.PlayerAt, spawn.x, spawn.z) < 0.05f);
 		Game.Do("click 3 -3", "wait 3", "key Tab", "wait 0.5", "press teleport1", "wait 1", "press Accept", "wait 1");
 		Assert.True(red == null);
 		Assert.Equal(10, Game.Find("battery(Clone)").GetComponent<BatteryController>().energy);
