@@ -132,7 +132,7 @@ public static class LevelBuilder
 
 	static void SpotLight()
 	{
-		GameObject go = Make.Obj("spotLight1", null, 12f, 0f, -4f);
+		GameObject go = Make.Obj("spotLight1", null, 3f, 0f, 10f);
 		GameObject pivot = Make.Obj("pivot", go.transform, 0f, 1f, 0f);
 		GameObject lightObject = Make.Obj("light", pivot.transform, 0f, 0f, 0f);
 		lightObject.transform.localRotation = Quaternion.Euler(0f, 90f, 0f);

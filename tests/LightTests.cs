@@ -69,16 +69,20 @@ public class LightTests
 	{
 		Game.NewGame();
 		SpotLightObject light = Game.Find("spotLight1").GetComponentInChildren<SpotLightObject>();
-		Game.Do("click 12 -4", "wait 4");
+		Game.Do("click 3 10", "wait 4");
 		Assert.True(light.IsOn());
 		Assert.Equal(90, Player.energy);
 		Assert.True(UIFactory.IsRotationShown());
-		Game.Do("drag rotation 15 -4", "wait 0.5");
-		Assert.True(Vector3.Angle(light.transform.forward, Vector3.left) < 1f);
-		Game.Do("click 12 -4", "wait 2");
+		Game.Do("click 4.5 10", "wait 3", "click 3 10", "wait 1");
+		Assert.True(Player.alive);
 		Assert.False(light.IsOn());
 		Assert.Equal(100, Player.energy);
 		Assert.False(UIFactory.IsRotationShown());
+		Game.Do("click 3 10", "wait 1", "drag rotation 6 10", "wait 1");
+		Assert.True(Vector3.Angle(light.transform.forward, Vector3.left) < 1f);
+		Assert.True(Player.alive);
+		Game.Do("wait 1");
+		Assert.False(Player.alive);
 	}
 
 	[Fact]
@@ -87,10 +91,12 @@ public class LightTests
 		Game.NewGame();
 		SpotLightObject light = Game.Find("spotLight1").GetComponentInChildren<SpotLightObject>();
 		Player.energy = 9;
-		Game.Do("click 12 -4", "wait 4");
+		Game.Do("click 3 10", "wait 3");
 		Assert.False(light.IsOn());
 		Assert.Equal(9, Player.energy);
 		Assert.False(UIFactory.IsRotationShown());
 		Assert.True(Game.Find("NotEnoughEnergyText").GetComponent<Text>().color.a > 0f);
+		Game.Do("click 4.5 10", "wait 2");
+		Assert.False(Player.alive);
 	}
 }
