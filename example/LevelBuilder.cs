@@ -144,7 +144,7 @@ public static class LevelBuilder
 		Interaction("rotationHandle", lightObject.transform, 0f, -0.5f, 0f, 0.5f).AddComponent<RotationInteract>().interactionDistance = 2f;
 	}
 
-	static void Button(string name, float x, float z, int cost, ActivateObject device)
+	static GameObject Button(string name, float x, float z, int cost, ActivateObject device)
 	{
 		GameObject go = Interaction(name, null, x, 0.25f, z, 0.5f);
 		Make.Obj("light", go.transform, 0f, 0.3f, 0f).AddComponent<Light>().enabled = false;
@@ -153,6 +153,7 @@ public static class LevelBuilder
 		button.interactionDistance = 1.5f;
 		button.activateObject = device;
 		button.pushButtonClip = Make.Asset<AudioClip>("push");
+		return go;
 	}
 
 	static GameObject Gate(string name, float x)
@@ -255,8 +256,7 @@ public static class LevelBuilder
 
 	static void LampPuzzle()
 	{
-		PuzzleController puzzle = Puzzle("lampPuzzle", 56f, 2, Pickup<ItemController>("item2", 58f, -1f));
-		puzzle.gifts[0].GetComponent<ItemController>().puzzleNumber = 2;
+		PuzzleController puzzle = Puzzle("lampPuzzle", 56f, 2, Button("button6", 58f, -1f, 5, Gate("gate3", 58f).GetComponent<ActivateObject>()));
 		Lamp(puzzle, "lamp1", 0f, 0, Color.red);
 		Lamp(puzzle, "lamp2", 2f, 1, Color.blue);
 	}
@@ -299,6 +299,7 @@ public static class LevelBuilder
 
 	static void PickUps()
 	{
+		Pickup<ItemController>("item2", 64f, 4f).GetComponent<ItemController>().puzzleNumber = 2;
 		Pickup<ItemController>("item1", 66f, 4f).GetComponent<ItemController>().puzzleNumber = 1;
 		Pickup<PowerUpController>("powerUpTurret", 68f, 4f).GetComponent<PowerUpController>().powerUpName = "turret";
 		Pickup<PowerUpController>("powerUpFlyLight", 70f, 4f).GetComponent<PowerUpController>().powerUpName = "flyLight";

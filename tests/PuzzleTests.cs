@@ -20,7 +20,7 @@ public class PuzzleTests
 		return Game.Find(name).GetComponent<Button>().interactable;
 	}
 
-	static void SolveLamps(string secondColor)
+	internal static void SolveLamps(string secondColor)
 	{
 		Game.Do("click 55 -3", "wait 17", "click 56 -4", "wait 1.5", "press Red", "wait 1", "click 58 -4", "wait 1.5", "press " + secondColor, "wait 1");
 	}
@@ -46,15 +46,15 @@ public class PuzzleTests
 	}
 
 	[Fact]
-	public void LampsLitRightShowTheItem()
+	public void LampsLitRightShowTheGift()
 	{
 		Game.NewGame();
 		SolveLamps("Green");
 		Assert.True(Game.Find("lamp1").GetComponentInChildren<Light>().enabled);
 		Assert.Equal(Color.green, Game.Find("lamp2").GetComponentInChildren<Light>().color);
-		Assert.False(Shown("item2"));
+		Assert.False(Shown("button6"));
 		Game.Do("click 58 -4", "wait 1", "press Blue", "wait 1");
-		Assert.True(Shown("item2") && Shown("solved(Clone)"));
+		Assert.True(Shown("button6") && Shown("solved(Clone)"));
 		Game.Do("click 56 -4", "wait 1.5", "press White", "wait 1");
 		Assert.False(Game.Find("lamp1").GetComponentInChildren<Light>().enabled);
 	}
@@ -88,8 +88,7 @@ public class PuzzleTests
 		Assert.True(Shown("noItemsText(Clone)"));
 		Assert.False(Interactable("ButtonUp") || Interactable("ButtonDown"));
 		Game.Do("key Escape", "wait 1");
-		SolveLamps("Blue");
-		Game.Do("click 58 -1", "wait 2", "click 66 4", "wait 3", "key Tab", "wait 0.5", "press inventory", "wait 1.5");
+		Game.Do("click 66 4", "wait 20", "key Tab", "wait 0.5", "press inventory", "wait 1.5");
 		InventoryController inventory = Game.Find("window").GetComponent<InventoryController>();
 		Assert.Equal(2, Game.Find("Items").transform.childCount);
 		Assert.False(Interactable("ButtonUp"));

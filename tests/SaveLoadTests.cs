@@ -56,15 +56,18 @@ public class SaveLoadTests
 public class SaveLoadRulesTests
 {
 	[Fact]
-	public void PickedUpThingsStayGoneAndBuiltOnesComeBackAsEnergy()
+	public void PickedUpThingsStayGoneGiftsStayAndBuiltOnesComeBackAsEnergy()
 	{
 		Game.NewGame();
-		Game.Do("click 66 4", "wait 20", "key Tab", "wait 0.5", "press turret", "wait 0.5", "press Accept", "wait 2");
-		Assert.Equal(91, Player.energy);
+		PuzzleTests.SolveLamps("Blue");
+		Game.Do("click 58 -1", "wait 2", "click 66 4", "wait 4", "key Tab", "wait 0.5", "press turret", "wait 0.5", "press Accept", "wait 2");
+		Assert.Equal(86, Player.energy);
 		Game.Do("key Escape", "wait 0.5", "press Save", "wait 1", "press Slot1", "wait 1", "key Escape", "wait 0.5", "press Load", "wait 1", "press Slot1", "wait 0.5");
 		Assert.Null(GameObject.Find("item1"));
 		Assert.True(GameManager.ItemExists(1));
 		Assert.Null(GameObject.Find("turret(Clone)"));
-		Assert.Equal(100, Player.energy);
+		Assert.Equal(95, Player.energy);
+		Assert.True(GameObject.Find("button6").GetComponent<ButtonInteract>().on && GameObject.Find("solved(Clone)"));
+		Assert.Equal("gateOpened", GameObject.Find("gate3").GetComponentInChildren<SpriteRenderer>().sprite.name);
 	}
 }
