@@ -11,6 +11,7 @@ public class CameraTests
 		Game.Do("click 8 0", "wait 3");
 		Transform cam = Camera.main.transform;
 		Assert.True(Game.Flat(cam.position, 8f, 0f) < 0.1f);
+		Assert.Equal(Game.PlayerAt.y + 10f, cam.position.y, 2);
 		float turn = cam.eulerAngles.y;
 		Game.Do("key LeftArrow");
 		Assert.True(Mathf.Abs(Mathf.DeltaAngle(turn, cam.eulerAngles.y)) > 1f);
@@ -87,5 +88,9 @@ public class CameraTests
 		Assert.True(walker.position.z > 3.5f);
 		Game.Do("wait 10");
 		Assert.True(walker.position == new Vector3(6.5f, 0f, 2.5f));
+		walker.position = new Vector3(49.5f, 0f, 49.5f);
+		Camera.main.transform.position = new Vector3(45f, 10f, 45f);
+		Game.Do("click 47.5 48.5", "wait 3");
+		Assert.True(walker.position == new Vector3(47.5f, 0f, 48.5f));
 	}
 }

@@ -62,5 +62,21 @@ public class DeviceTests
 		Assert.True(Game.Flat(Game.PlayerAt, 36f, 2.5f) < 0.05f);
 		Game.Do("click 36 4", "wait 5");
 		Assert.True(Game.Flat(Game.PlayerAt, 30f, 2.5f) < 0.05f);
+		Game.Do("click 30 4", "wait 0.6", "key Tab", "wait 0.5", "press flyLight", "wait 0.5", "press Accept", "wait 1", "click 32 -4", "wait 8");
+		Assert.Equal("teleportClosed", Game.Find("stableTeleportA").GetComponentInChildren<SpriteRenderer>().sprite.name);
+		Assert.True(Game.Flat(Game.PlayerAt, 30f, 4f) < 0.5f);
+		Game.Do("click 32 -4", "wait 7");
+		Assert.True(Game.Flat(Game.PlayerAt, 32f, -4f) < 1.5f);
+	}
+
+	[Fact]
+	public void AButtonSetOnStaysOnInANewGame()
+	{
+		Game.Start();
+		Engine.LoadScene("gameLevel");
+		ButtonInteract button = Game.Find("button4").GetComponent<ButtonInteract>();
+		button.on = true;
+		Game.Do("wait 0.5");
+		Assert.True(button.on);
 	}
 }

@@ -58,9 +58,10 @@ public class EnemyTests
 		Assert.True(min < 96.5f && max > 99.5f);
 		Game.Do("click 92.5 3.5");
 		Assert.True(Until(() => melee.seeTarget, 20f));
+		Vector3 seen = melee.transform.position;
 		Game.Do("wait 0.1");
 		Assert.False(follower.seeTarget);
-		Assert.True(Game.Flat(follower.GetComponent<EnemyMoving>().destPosition, melee.transform.position.x, melee.transform.position.z) < 0.2f);
+		Assert.True(Game.Flat(follower.GetComponent<EnemyMoving>().destPosition, seen.x, seen.z) < 0.2f);
 		Assert.True(Until(() => Hp() < 3, 10f));
 		Assert.Equal(2, Hp());
 		Assert.True(Until(() => !Player.alive, 10f));
@@ -122,6 +123,12 @@ public class EnemyTests
 		Assert.Equal(2f, Vector3.Distance(a, b), 3);
 		Assert.True(Vector3.Distance(a, c) >= 1f && Vector3.Distance(b, c) >= 1f);
 		Assert.Equal(free, Projectile.FindBombDestination(free, 1f));
+		Projectile.bombLocations.Clear();
+		Vector3 other = new Vector3(0f, 0f, 1.5f);
+		Projectile.bombLocations.AddRange(new[] { Vector3.zero, other });
+		Vector3 between = Projectile.FindBombDestination(new Vector3(0.2f, 0f, 0.75f), 1f);
+		Assert.Equal(2f, Vector3.Distance(between, Vector3.zero), 3);
+		Assert.Equal(2f, Vector3.Distance(between, other), 3);
 		Projectile.bombLocations.Clear();
 	}
 

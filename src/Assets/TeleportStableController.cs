@@ -24,7 +24,7 @@ public class TeleportStableController : ActivateObject {
 	
 	// Update is called once per frame
 	void Update () {
-		if (playerIn) {
+		if (playerIn && on) {
 			TickTimer();
 		} else {
 			ResetTimer();
@@ -63,7 +63,7 @@ public class TeleportStableController : ActivateObject {
 	}
 
 	void OnTriggerExit (Collider other) {
-		if (other.tag == "Player" && on) {
+		if (other.tag == "Player") {
 			Invoke("StopClip", 0.5f);
 			playerIn = false;
 			ps.Stop();

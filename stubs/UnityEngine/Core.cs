@@ -621,6 +621,14 @@ namespace UnityEngine
 			}
 		}
 	}
+
+	public static class RectTransformUtility
+	{
+		public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint)
+		{
+			return rect.screenRect.Contains(screenPoint);
+		}
+	}
 }
 
 namespace UnityEngine.Events

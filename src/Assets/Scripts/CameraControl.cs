@@ -19,7 +19,7 @@ public class CameraControl : MonoBehaviour
 	{
 		if(target)
 		{
-			transform.position = Vector3.Lerp(transform.position, target.position, Time.deltaTime
+			transform.position = Vector3.Lerp(transform.position, target.position + offset, Time.deltaTime
 		                                                                     * 5.0f);
 			Rotate();
 		}

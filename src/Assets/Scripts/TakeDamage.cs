@@ -7,8 +7,8 @@ public class TakeDamage : MonoBehaviour
 
 	void Start ()
 	{
-		currentHp = health;
 		Load ();
+		currentHp = health;
 	}
 
 	void OnEnable()

@@ -184,7 +184,7 @@ public class EnemyControll : MonoBehaviour
 	{
 		if (!seeTarget)
 		{
-			moving.SetDestination(alert, dest);
+			moving.SetDestination(!alert, dest);
 			alert = true;
 		}
 	}

@@ -47,7 +47,7 @@ public class ButtonInteract : InteractionObject
 	{
 		string saveToLoad = PlayerPrefs.GetString("saveToLoad", "default");
 
-		if((PlayerPrefs.GetInt(saveToLoad + name + "on") == 1 && !on) || (PlayerPrefs.GetInt(saveToLoad + name + "on") == 0 && on))
+		if((PlayerPrefs.GetInt(saveToLoad + name + "on", on? 1 : 0) == 1 && !on) || (PlayerPrefs.GetInt(saveToLoad + name + "on", on? 1 : 0) == 0 && on))
 		{
 			Toggle();
 		}

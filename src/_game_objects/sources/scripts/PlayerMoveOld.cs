@@ -69,7 +69,7 @@ public class PlayerMoveOld : MonoBehaviour
 			int next;
 		
 			next = node + normalizationX;
-			if(_GM.map[next / normalizationX, next % normalizationX] == 0  && !visited.ContainsKey(next))
+			if(listPositionX + 1 < _GM.mapSizeX && _GM.map[next / normalizationX, next % normalizationX] == 0  && !visited.ContainsKey(next))
 			{
 				visited.Add(next, node);
 				queue.Enqueue(next);
@@ -86,7 +86,7 @@ public class PlayerMoveOld : MonoBehaviour
 			}
 
 			next = node + 1;
-			if(_GM.map[next / normalizationX, next % normalizationX] == 0  && !visited.ContainsKey(next))
+			if(listPositionY + 1 < _GM.mapSizeY && _GM.map[next / normalizationX, next % normalizationX] == 0  && !visited.ContainsKey(next))
 			{
 				visited.Add(next, node);
 				queue.Enqueue(next);

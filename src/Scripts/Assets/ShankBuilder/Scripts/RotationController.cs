@@ -28,7 +28,7 @@ public class RotationController : MonoBehaviour
     {
         if (rotationTarget)
         {
-            if (Input.GetMouseButtonDown(0) && EventSystem.current.IsPointerOverGameObject())
+            if (Input.GetMouseButtonDown(0) && RectTransformUtility.RectangleContainsScreenPoint((RectTransform)transform, Input.mousePosition))
             {
                 offset = transform.position - Input.mousePosition;
                 continueMoving = true;

@@ -165,7 +165,8 @@ public class UIFactory : MonoBehaviour
             IsSaveSlotsShown() ||
             IsLoadSlotsShown() ||
             IsColorButtonsShown() ||
-            IsGameOverMenuShown();
+            IsGameOverMenuShown() ||
+            IsGameWinMenuShown();
     }
 
     public static bool IsSliderShown()
