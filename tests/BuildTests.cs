@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// J15 fly light, J16 turret, J17 teleport pair, J18 disassemble.
+// Fly light, turret, teleport pair, disassemble.
 public class BuildTests
 {
 	static readonly Color green = new Color(0f, 1f, 0f, 0.3f);

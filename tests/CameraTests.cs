@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// J22 camera, J23 minimap, J24 pause and music, J26 the old grid walk.
+// Camera, minimap, pause and music, the old grid walk.
 public class CameraTests
 {
 	[Fact]

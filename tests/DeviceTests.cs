@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// J7 buttons switch devices, J8 elevator, J9 stable teleport.
+// Buttons switch devices, elevator, stable teleport.
 public class DeviceTests
 {
 	[Fact]

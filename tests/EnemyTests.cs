@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// J19 enemies, J10 lasers.
+// Enemies, lasers.
 public class EnemyTests
 {
 	static int Hp()

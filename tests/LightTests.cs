@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// J4 light and shadow, J5 point light radius, J6 spot light.
+// Light and shadow, point light radius, spot light.
 public class LightTests
 {
 	[Fact]

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// J11 crate puzzle, J12 colour lamps, J13 pick-ups, J14 inventory, J25 menu texts.
+// Crate puzzle, colour lamps, pick-ups, inventory, menu texts.
 public class PuzzleTests
 {
 	static bool Shown(string name)

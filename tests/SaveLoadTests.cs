@@ -2,7 +2,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// J20 esc menu, J21 save and load.
+// Esc menu, save and load.
 public class SaveLoadTests
 {
 	[Fact]

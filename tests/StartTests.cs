@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// J1 start screen, J2 new game, J3 walk and the action menu.
+// Start screen, new game, walk and the action menu.
 public class StartTests
 {
 	[Fact]
