@@ -19,7 +19,7 @@ public class EnemyMoving : MonoBehaviour
 	Animator animator;
 	public Vector3 destPosition;
 
-	float forationGab = 0.75f;
+	float formationGap = 0.75f;
 
 	void Start ()
 	{
@@ -208,16 +208,16 @@ public class EnemyMoving : MonoBehaviour
 			if (i % 2 == 0)
 			{
 				others.SetDestination(new Vector3(
-				gameObject.transform.position.x + (forationGab + i*forationGab), 
+				gameObject.transform.position.x + (formationGap + i*formationGap), 
 				gameObject.transform.position.y, 
-				gameObject.transform.position.z - (forationGab + i*forationGab)));
+				gameObject.transform.position.z - (formationGap + i*formationGap)));
 			}
 			else
 			{
 				others.SetDestination(new Vector3(
-				gameObject.transform.position.x - (forationGab + i*forationGab), 
+				gameObject.transform.position.x - (formationGap + i*formationGap), 
 				gameObject.transform.position.y, 
-				gameObject.transform.position.z - (forationGab + i*forationGab)));
+				gameObject.transform.position.z - (formationGap + i*formationGap)));
 			}
 
 			i++;
