@@ -159,19 +159,18 @@ public class Projectile : MonoBehaviour
 					 * with a linear equation system */
 					Vector3 middlePoint = new Vector3((firstCircle.x + otherCircle.x) / 2, 0, 
 					                                  (firstCircle.z + otherCircle.z) / 2);
-					float host = (otherCircle.x - firstCircle.x) * middlePoint.x +
+					float bisectorConstant = (otherCircle.x - firstCircle.x) * middlePoint.x +
 						(otherCircle.z - firstCircle.z) * middlePoint.z;
 					float a = (firstCircle.x - otherCircle.x) / (otherCircle.z - firstCircle.z);
-					float b = host / (otherCircle.z - firstCircle.z) - firstCircle.z;
+					float b = bisectorConstant / (otherCircle.z - firstCircle.z) - firstCircle.z;
 					float A = a * a + 1;
 					float B = 2 * a * b - 2 * firstCircle.x;
 					float C = b * b + firstCircle.x * firstCircle.x - 4 * radius * radius;
 					float d = B * B - 4 * A * C;
-					float D = B * B - 4 * A * C;
 					float point1 = (-B + Mathf.Sqrt(d)) / (2 * A);
-					float point2 = (-B - Mathf.Sqrt(D)) / (2 * A);
-					float z1 = (host + (firstCircle.x - otherCircle.x) * point1) / (otherCircle.z - firstCircle.z);
-					float z2 = (host + (firstCircle.x - otherCircle.x) * point2) / (otherCircle.z - firstCircle.z);
+					float point2 = (-B - Mathf.Sqrt(d)) / (2 * A);
+					float z1 = (bisectorConstant + (firstCircle.x - otherCircle.x) * point1) / (otherCircle.z - firstCircle.z);
+					float z2 = (bisectorConstant + (firstCircle.x - otherCircle.x) * point2) / (otherCircle.z - firstCircle.z);
 					validLocations.Add(new Vector3 (point1, 0, z1));
 					validLocations.Add(new Vector3 (point2, 0, z2));
 				}
